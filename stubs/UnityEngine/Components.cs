@@ -71,7 +71,10 @@ namespace UnityEngine
 
 		private Dictionary<string, Clip> dClips = new Dictionary<string, Clip>();
 		internal string sClip;
+
+		public string clip;
 		private bool bPlaying;
+		private bool bAutomatic;
 		private float fTime;
 
 		public void AddClip(string sName, float fLength, params string[] sEvents)
@@ -94,10 +97,16 @@ namespace UnityEngine
 			return bPlaying && sClip == name;
 		}
 
+		internal override void Enable()
+		{
+			bAutomatic = clip != null;
+		}
+
 		private void Begin(string sName, string sHow)
 		{
 			sClip = sName;
 			bPlaying = true;
+			bAutomatic = false;
 			fTime = 0.0f;
 			Debug.Log("animation " + name + " " + sHow + " " + sName);
 		}
@@ -110,6 +119,8 @@ namespace UnityEngine
 
 		internal override void Tick()
 		{
+			if(bAutomatic)
+				Begin(clip, "play");
 			if(!bPlaying)
 				return;
 

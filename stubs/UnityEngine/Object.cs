@@ -156,9 +156,14 @@ namespace UnityEngine
 			return C;
 		}
 
-		public T AddComponent<T>() where T : Component, new()
+		public T AddComponent<T>() where T : Component
 		{
-			T C = new T();
+			return (T)AddComponent(typeof(T));
+		}
+
+		public Component AddComponent(Type componentType)
+		{
+			Component C = (Component)Activator.CreateInstance(componentType);
 			C.GO = this;
 			lComponents.Add(C);
 			SceneManager.Activate(this);
@@ -218,6 +223,12 @@ namespace UnityEngine
 			return GO.GetComponentInChildren<T>();
 		}
 
+		internal bool bEnabled;
+
+		internal virtual void Enable()
+		{
+		}
+
 		internal virtual void Tick()
 		{
 		}
@@ -242,8 +253,18 @@ namespace UnityEngine
 	public class MonoBehaviour : Component
 	{
 		internal bool bAwoken;
-		internal bool bEnabled;
 		internal bool bStarted;
+
+		internal override void Enable()
+		{
+			if(!bAwoken)
+			{
+				bAwoken = true;
+				SceneManager.Call(this, "Awake");
+			}
+			if(bEnabled)
+				SceneManager.Call(this, "OnEnable");
+		}
 
 		public void StartCoroutine(string methodName)
 		{

@@ -135,17 +135,12 @@ namespace UnityEngine.SceneManagement
 			if(bLoading || !GO.bLive)
 				return;
 
-			foreach(MonoBehaviour MB in GO.GetComponents<MonoBehaviour>())
+			foreach(Component C in GO.lComponents.ToArray())
 			{
-				if(!MB.bAwoken)
+				if(!C.bEnabled && GO.bLive)
 				{
-					MB.bAwoken = true;
-					Call(MB, "Awake");
-				}
-				if(!MB.bEnabled && GO.bLive)
-				{
-					MB.bEnabled = true;
-					Call(MB, "OnEnable");
+					C.bEnabled = true;
+					C.Enable();
 				}
 			}
 
@@ -158,10 +153,10 @@ namespace UnityEngine.SceneManagement
 			if(!GO.bLive)
 				return;
 
-			foreach(MonoBehaviour MB in GO.GetComponents<MonoBehaviour>())
+			foreach(Component C in GO.lComponents)
 			{
-				MB.bEnabled = false;
-				lRoutines.ForEach(R => R.bDone |= ReferenceEquals(R.MB, MB));
+				C.bEnabled = false;
+				lRoutines.ForEach(R => R.bDone |= ReferenceEquals(R.MB, C));
 			}
 
 			foreach(Transform tChild in GO.transform.lChildren)
@@ -224,7 +219,7 @@ namespace UnityEngine.SceneManagement
 			R.dResume = WFS == null ? 0.0 : Now() + WFS.fSeconds;
 		}
 
-		private static object Call(MonoBehaviour MB, string sMethod, object oValue = null)
+		internal static object Call(MonoBehaviour MB, string sMethod, object oValue = null)
 		{
 			MethodInfo MI = Method(MB.GetType(), sMethod);
 			object oResult = null;
@@ -255,9 +250,7 @@ namespace UnityEngine.SceneManagement
 			foreach(Component C in GO.lComponents)
 			{
 				C.bDestroyed = true;
-
-				if(C is MonoBehaviour)
-					((MonoBehaviour)C).bEnabled = false;
+				C.bEnabled = false;
 			}
 			return true;
 		}

@@ -57,7 +57,7 @@ public class Play
 
 	public static bool Bead(string sSprite, float fFrom = 200.0f, float fTo = -200.0f)
 	{
-		return Beads().Any(SR => SR.sprite.name == sSprite && SR.transform.position.x <= fFrom && SR.transform.position.x >= fTo);
+		return Beads().Any(SR => SR.sprite != null && SR.sprite.name == sSprite && SR.transform.position.x <= fFrom && SR.transform.position.x >= fTo);
 	}
 
 	public string Hit(string sButton, string sSprite, float fFrom = 200.0f, float fTo = -200.0f)

@@ -218,11 +218,6 @@ namespace UnityEngine
 			return GO.GetComponents<T>();
 		}
 
-		public T GetComponentInChildren<T>()
-		{
-			return GO.GetComponentInChildren<T>();
-		}
-
 		internal bool bEnabled;
 
 		internal virtual void Enable()

@@ -79,14 +79,9 @@ namespace UnityEngine
 
 	public enum SystemLanguage
 	{
-		Chinese,
 		English,
-		French,
-		German,
 		Japanese,
-		Korean,
-		Spanish,
-		Unknown
+		Korean
 	}
 
 	public static class Application

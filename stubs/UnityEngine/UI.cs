@@ -61,16 +61,9 @@ namespace UnityEngine.UI
 	public class Slider : Component
 	{
 		private float fValue;
-		private float fMinValue;
 		private float fMaxValue = 1.0f;
 
 		public UnityEvent<float> onValueChanged = new UnityEvent<float>();
-
-		public float minValue
-		{
-			get { return fMinValue; }
-			set { fMinValue = value; this.value = fValue; }
-		}
 
 		public float maxValue
 		{
@@ -83,7 +76,7 @@ namespace UnityEngine.UI
 			get { return fValue; }
 			set
 			{
-				float fNew = Math.Clamp(value, fMinValue, Math.Max(fMinValue, fMaxValue));
+				float fNew = Math.Clamp(value, 0.0f, fMaxValue);
 
 				if(fNew == fValue)
 					return;

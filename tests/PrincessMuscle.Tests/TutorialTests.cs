@@ -26,16 +26,22 @@ public class TutorialTests
 		return P.Run("click Canvas_UI/Button_Shield");
 	}
 
-	// the one bead, the three beads and the counter, each done at the first try
-	private static Play Part3()
+	// the tutorial at a step of part 2 (1 the three beads, 2 the counter, 3 part 3), each step before it done at the first try
+	private static Play Part2(int iStep)
 	{
 		Play P = Tutorial(9);
 		P.Hit("Button_Punch", "UI_43");
 		P.Run("wait 2", "click Canvas_UI/Button_Next");
+		if(iStep == 1)
+			return P;
+
 		P.Strike();
 		P.Strike();
 		P.Strike();
 		P.Run("wait 2", "click Canvas_UI/Button_Next");
+		if(iStep == 2)
+			return P;
+
 		Counter(P);
 		P.Run("wait 2");
 		return P;
@@ -123,10 +129,7 @@ public class TutorialTests
 	[Fact]
 	public void ThreeBeadsAllHitStrikeTheEnemyAndOneLetPastFailsAndTriesAgain()
 	{
-		Play P = Tutorial(9);
-		P.Hit("Button_Punch", "UI_43");
-		P.Run("wait 2", "click Canvas_UI/Button_Next");
-
+		Play P = Part2(1);
 		P.Strike();
 		Assert.True(P.Until(() => Text() != "hidden", 8.0f));
 		Assert.StartsWith("Failed.\n\nWhen the bead comes", Text());
@@ -148,14 +151,7 @@ public class TutorialTests
 	[Fact]
 	public void TheCounterStrikesTheEnemyWhenShieldIsInTimeAndTooLateHurtsHerAndTriesAgain()
 	{
-		Play P = Tutorial(9);
-		P.Hit("Button_Punch", "UI_43");
-		P.Run("wait 2", "click Canvas_UI/Button_Next");
-		P.Strike();
-		P.Strike();
-		P.Strike();
-		P.Run("wait 2", "click Canvas_UI/Button_Next");
-
+		Play P = Part2(2);
 		P.Run("wait 1.9");
 		Assert.False(Play.Active("Canvas_UI/Image_AttackReady"));
 		string sLog = P.Run("wait 3");
@@ -176,7 +172,7 @@ public class TutorialTests
 	[Fact]
 	public void PartThreeGoesThroughItsTextsAndItsLastNextGoesBackToTheMainMenu()
 	{
-		Play P = Part3();
+		Play P = Part2(3);
 		string[] sTexts = { "You can attack the enemy", "If you remove beads continuously", "If you press the wrong attack button", "After a muscular princess", "Was cheers for good work." };
 
 		foreach(string sText in sTexts)
@@ -192,6 +188,6 @@ public class TutorialTests
 	{
 		Assert.Contains("scene MainMenu", Tutorial(6).Run("click Canvas_UI/Button_Exit"));
 		Assert.Contains("scene MainMenu", Tutorial(0).Run("key Escape"));
-		Assert.Contains("scene MainMenu", Part3().Run("key Escape"));
+		Assert.Contains("scene MainMenu", Part2(3).Run("key Escape"));
 	}
 }

@@ -7,24 +7,32 @@ using UnityEngine.UI;
 
 public static class Scenes
 {
-	public static bool Build(string sScene)
+	private const string sPmoClips = "p_f1:Finish1_Hit1,Finish1_Hit2 p_f2:Finish2_Hit2 p_f3:Finish3_Hit1 p_f4:Finish4_Gi,Finish4_Hit2 " +
+		"p_f5:Finish5_Hit1,Finish5_Hit2 p_f6:Finish6_Hit1,Finish6_Hit2,Finish6_Hit3,Land " +
+		"p_f7:ZoomOut,Finish7_EnemyAttack,Finish7_Effect1,Finish7_Effect2,Finish7_Effect3,Finish7_Hit1,ZoomBase " +
+		"p_f8: p_f9:Finish9_Hit1,Finish9_Hit2,Finish9_Hit3,Land p_f10:Finish10_Hit1,Finish10_Hit2";
+	private const string sPmClips = "run:PMRun attack01:PMAttack attack02:PMAttack attack03:PMAttack attack04:PMAttack attack05:PMAttack attack06:PMAttack";
+
+	public static void Build(string sScene)
 	{
 		switch(sScene)
 		{
 		case "MainMenu":
 			MainMenu();
-			return true;
+			break;
 		case "Loading":
 			Node<LoadingController>("LoadingController");
-			return true;
+			break;
 		case "Game":
 			Game();
-			return true;
+			break;
 		case "Tutorial":
 			Tutorial();
-			return true;
+			break;
+		default:
+			Debug.Log("the Player has no scene " + sScene);
+			break;
 		}
-		return false;
 	}
 
 	private static void MainMenu()
@@ -113,13 +121,11 @@ public static class Scenes
 		switch(sName)
 		{
 		case "Pmo":
-			return bTutorial ? Character(sName, "punch kick", "", typeof(TutorialPmo)) : Character(sName, "punch kick bomb lightning swing land",
-				"p_f1:Finish1_Hit1,Finish1_Hit2 p_f2:Finish2_Hit2 p_f3:Finish3_Hit1 p_f4:Finish4_Gi,Finish4_Hit2 p_f5:Finish5_Hit1,Finish5_Hit2 " +
-				"p_f6:Finish6_Hit1,Finish6_Hit2,Finish6_Hit3,Land p_f7:ZoomOut,Finish7_EnemyAttack,Finish7_Effect1,Finish7_Effect2,Finish7_Effect3,Finish7_Hit1,ZoomBase " +
-				"p_f8: p_f9:Finish9_Hit1,Finish9_Hit2,Finish9_Hit3,Land p_f10:Finish10_Hit1,Finish10_Hit2", typeof(Pmo), typeof(Finish));
+			if(bTutorial)
+				return Character(sName, "punch kick", "", typeof(TutorialPmo));
+			return Character(sName, "punch kick bomb lightning swing land", sPmoClips, typeof(Pmo), typeof(Finish));
 		case "Pm":
-			return Character(sName, "change bomb run", "run:PMRun attack01:PMAttack attack02:PMAttack attack03:PMAttack attack04:PMAttack attack05:PMAttack attack06:PMAttack",
-				typeof(Pm), typeof(FinishPM));
+			return Character(sName, "change bomb run", sPmClips, typeof(Pm), typeof(FinishPM));
 		case "OriginAttack":
 			return Prefab(sName, typeof(SpriteRenderer), bTutorial ? typeof(TutorialAttack) : typeof(EnemyAttack));
 		case "Snow":

@@ -29,7 +29,7 @@ namespace UnityEngine.SceneManagement
 		private static List<Routine> lRoutines = new List<Routine>();
 		private static Dictionary<(Type, string), MethodInfo> dMethods = new Dictionary<(Type, string), MethodInfo>();
 
-		public static Func<string, bool> builder;
+		public static Action<string> builder;
 		public static bool quitting;
 
 		public static string sceneName { get; private set; }
@@ -70,11 +70,8 @@ namespace UnityEngine.SceneManagement
 			Debug.Log("scene " + sceneName);
 
 			bLoading = true;
-			bool bBuilt = builder(sceneName);
+			builder(sceneName);
 			bLoading = false;
-
-			if(!bBuilt)
-				Debug.Log("the Player has no scene " + sceneName + " yet");
 
 			foreach(GameObject GO in lObjects.ToArray())
 				Activate(GO);
@@ -86,7 +83,7 @@ namespace UnityEngine.SceneManagement
 			eKey = eKeyNext;
 			eKeyNext = KeyCode.None;
 
-			foreach(MonoBehaviour MB in Behaviours().Where(MB => !MB.bStarted))
+			foreach(MonoBehaviour MB in Behaviours())
 			{
 				if(MB.bEnabled && !MB.bStarted)
 				{
@@ -169,9 +166,11 @@ namespace UnityEngine.SceneManagement
 			{
 				MethodInfo MI = Method(MB.GetType(), sMethod);
 
-				if(MI != null && MI.ReturnType == typeof(IEnumerator))
+				if(MI == null)
+					continue;
+				if(MI.ReturnType == typeof(IEnumerator))
 					StartRoutine(MB, sMethod, null);
-				else if(MI != null)
+				else
 					Call(MB, sMethod);
 			}
 		}

@@ -69,7 +69,11 @@ public class GameTests
 		Assert.Equal(fX - 30 * 0.8f, Play.Beads()[0].transform.position.x, 2);
 
 		HashSet<string> hsKinds = new HashSet<string>();
-		P.Until(() => Play.Beads().All(SR => hsKinds.Add(SR.sprite.name) || true) && hsKinds.IsSupersetOf(new[] { "UI_42", "UI_24", "UI_2" }), 30.0f);
+		P.Until(() =>
+		{
+			hsKinds.UnionWith(Play.Beads().Select(SR => SR.sprite.name));
+			return hsKinds.IsSupersetOf(new[] { "UI_42", "UI_24", "UI_2" });
+		}, 30.0f);
 		Assert.Superset(new HashSet<string> { "UI_42", "UI_24", "UI_2" }, hsKinds);
 	}
 
@@ -172,7 +176,7 @@ public class GameTests
 		Assert.Equal(sLog.Contains("e1_attack2") ? 70.0f : 80.0f, Health());
 		Assert.False(Play.Active("Canvas_UI/Image_AttackReady"));
 
-		Assert.True(P.Until(() => Play.Active("Canvas_UI/Image_AttackReady") && Play.Get<Image>("Canvas_UI/Image_AttackReady").transform.localScale.x == 1.0f, 10.0f));
+		Assert.True(P.Until(() => Play.AttackReady(), 10.0f));
 		float fHealth = Health();
 		sLog = P.Run("click Canvas_UI/Button_Shield", "wait 2");
 		Assert.Contains("sound Sounds/click\nanimation Pmo(Clone) play p_punch2\nanimation Enemy1(Clone) play e1_damaged1\n", sLog);

@@ -84,12 +84,18 @@ public class Play
 				P_Player.Run("click Canvas_UI/Button_Punch");
 			else if(Bead("UI_25"))
 				P_Player.Run("click Canvas_UI/Button_Kick");
-			else if(Active("Canvas_UI/Image_AttackReady") && Get<Image>("Canvas_UI/Image_AttackReady").transform.localScale.x == 1.0f)
+			else if(AttackReady())
 				P_Player.Run("click Canvas_UI/Button_Shield");
 			else if(Active("Pm(Clone)"))
 				P_Player.Run("click Canvas_UI/Button_Punch");
 			return fnDone();
 		}, fSeconds);
+	}
+
+	// the attack-ready image is up and has settled, so that a Shield press counters
+	public static bool AttackReady()
+	{
+		return Active("Canvas_UI/Image_AttackReady") && Get<Image>("Canvas_UI/Image_AttackReady").transform.localScale.x == 1.0f;
 	}
 
 	public static float Value(string sSlider)

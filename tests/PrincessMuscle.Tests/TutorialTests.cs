@@ -22,7 +22,7 @@ public class TutorialTests
 
 	private static string Counter(Play P)
 	{
-		Assert.True(P.Until(() => Play.Active("Canvas_UI/Image_AttackReady") && Play.Get<Image>("Canvas_UI/Image_AttackReady").transform.localScale.x == 1.0f, 3.0f));
+		Assert.True(P.Until(() => Play.AttackReady(), 3.0f));
 		return P.Run("click Canvas_UI/Button_Shield");
 	}
 
@@ -136,7 +136,7 @@ public class TutorialTests
 		Assert.Empty(Play.Beads());
 		P.Run("click Canvas_UI/Button_Next");
 
-		Assert.Contains("UI_42", Play.Beads().Single().sprite.name);
+		Assert.Equal("UI_42", Play.Beads().Single().sprite.name);
 		P.Strike();
 		Assert.Contains("sound attack", P.Strike());
 		string sLog = P.Strike() + P.Run("wait 0.5");

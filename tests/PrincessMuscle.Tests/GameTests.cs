@@ -46,6 +46,19 @@ public class GameTests
 		return Play.Score() - lScore;
 	}
 
+	// lets the beads pass but the bombs, kicked once the enemy is down to fBombAt, and counters each attack while the enemy is above fCounterTo
+	private static bool Bombs(Play P, float fBombAt, float fCounterTo, Func<bool> fnDone)
+	{
+		return P.Until(() =>
+		{
+			if(EnemyHealth() > fCounterTo && Play.AttackReady())
+				P.P_Player.Run("click Canvas_UI/Button_Shield");
+			else if(EnemyHealth() <= fBombAt && Play.Bead("UI_2", 0.0f, -3.0f))
+				P.P_Player.Run("click Canvas_UI/Button_Kick");
+			return fnDone();
+		}, 120.0f);
+	}
+
 	[Fact]
 	public void GameStartsWithFullHealthAndMusicThenTheEnemyWalksInAndBeadsCome()
 	{
@@ -153,7 +166,7 @@ public class GameTests
 	[Fact]
 	public void HittingABombHurtsBothAndClearsTheBeads()
 	{
-		Play P = Battle();
+		Play P = Battle(2);
 		string sLog = P.Hit("Button_Kick", "UI_2", 0.0f, -3.0f);
 
 		Assert.Contains("sound bomb\nparticle Bomb(Clone)\n", sLog);
@@ -161,6 +174,29 @@ public class GameTests
 		P.Run("wait 0.5");
 		Assert.Equal(80.0f, Health());
 		Assert.Equal(80.0f, EnemyHealth());
+
+		Assert.True(P.Until(() => Play.AttackReady() && Play.Bead("UI_2", 0.0f, -3.0f), 60.0f));
+		float fHealth = Health();
+		P.Run("click Canvas_UI/Button_Kick", "wait 1");
+		Assert.False(Play.Active("Canvas_UI/Image_AttackReady"));
+		Assert.Equal(fHealth - 20, Health());
+		Assert.Contains("sound miss", P.Run("click Canvas_UI/Button_Shield"));
+		Assert.True(P.Until(() => Play.AttackReady(), 15.0f));
+	}
+
+	[Fact]
+	public void ABombThatBeatsTheEnemyEndsItsAttackCountDown()
+	{
+		Play P = Battle();
+		Assert.True(Bombs(P, 20.0f, 20.0f, () => Play.Get<Animation>("Pmo(Clone)").IsPlaying("p_f1")));
+
+		bool bWarned = false;
+		Assert.True(P.Until(() =>
+		{
+			bWarned = bWarned || Play.Active("Canvas_UI/Image_AttackReady");
+			return Play.Active("Canvas_UI/Image_Info");
+		}, 15.0f));
+		Assert.False(bWarned);
 	}
 
 	[Fact]
@@ -314,6 +350,31 @@ public class GameTests
 		P.Run("click Canvas_UI/Button_Exit");
 		Assert.False(Singleton.instance.GetStageClear());
 		Assert.Equal(0, Singleton.instance.GetScore());
+	}
+
+	[Fact]
+	public void ABombThatBeatsTheBossClearsTheStage()
+	{
+		Play P = Battle();
+		Assert.True(P.Fight(() => Play.Active("Enemy8(Clone)"), 1200.0f));
+		Assert.True(P.Until(() => EnemyHealth() == 400.0f, 10.0f));
+		P.Run("slide Canvas_UI/Slider_Rage 99.9");
+		P.Strike();
+		P.Strike();
+		P.Strike();
+
+		int iAttacks = 0;
+		Assert.True(P.Until(() => (iAttacks += Regex.Matches(P.Run("click Canvas_UI/Button_Punch"), "Pm\\(Clone\\) crossfade attack").Count) == 4, 10.0f));
+		Assert.True(P.Until(() => Play.Active("Pmo(Clone)"), 40.0f));
+		long lScore = Play.Score();
+		Assert.True(Bombs(P, 400.0f, 0.0f, () => Play.Active("Canvas_UI/Button_Reply")));
+
+		string sLog = P.Run();
+		Assert.True(Play.Score() > lScore + 200000);
+		Assert.Contains("leaderboard score " + Play.Score() + " reported\n", sLog);
+		Assert.Matches("sound Sounds/Music/DST-[A-Za-z()]+ stopped\n(.*\n)*sound game clear\n", sLog);
+		Assert.Equal("UI_62", Play.Info("Image_Info"));
+		Assert.True(Singleton.instance.GetStageClear());
 	}
 
 	[Fact]

@@ -748,7 +748,8 @@ public class GameController : MonoBehaviour {
 				
 				Img_AttackReady.transform.localScale = new Vector3(1, 1, 0);
 				
-				StartCoroutine("EnemyAttackAction");
+				if(bEnemyAttack)
+					StartCoroutine("EnemyAttackAction");
 			}
 			else
 			{
@@ -1191,6 +1192,8 @@ public class GameController : MonoBehaviour {
 	{
 		StopCoroutine("EnemyAttackAction");
 		Img_AttackReady.gameObject.SetActive(false);
+		bEnemyAttack = false;
+		fEnemyAttackReady = 10 - iEnemy * 0.5f;
 		
 		CalcScore(4);
 		bAttackMiss = true;
@@ -1232,7 +1235,7 @@ public class GameController : MonoBehaviour {
 		if(iHP == 0)
 		{
 			DiedPMO();
-			yield return null;
+			yield break;
 		}
 		else
 		{
@@ -1241,8 +1244,12 @@ public class GameController : MonoBehaviour {
 		
 		if(iHP > 0 && iEHP == 0)
 		{
+			CancelEnemyAttackReady();
 			CalcScore(3);
 			Finish();
+			
+			if(iEnemy == 9)
+				GameClear();
 		}
 		else
 		{
@@ -1660,6 +1667,7 @@ public class GameController : MonoBehaviour {
 		
 		if(Singleton.instance.GetMusic() == 1)
 		{
+			AS_Music.Stop();
 			AS_MusicPM.Stop();
 			
 			AS_GameClear.volume = Singleton.instance.GetVolume();

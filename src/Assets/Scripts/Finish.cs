@@ -21,7 +21,7 @@ public class Finish : MonoBehaviour
     private Camera C_Character;
     private Camera C_Background;
 
-    void OnEnable()
+    void Start()
     {
         AS_Punch = GetComponents<AudioSource>()[0];
         AS_Kick = GetComponents<AudioSource>()[1];

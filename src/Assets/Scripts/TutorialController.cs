@@ -869,7 +869,8 @@ public class TutorialController : MonoBehaviour {
 		}
 		
 		Img_AttackReady.transform.localScale = new Vector3 (1.0f, 1.0f, 0.0f);
-		StartCoroutine ("EnemyAttackAction");
+		if(bEnemyAttack)
+			StartCoroutine ("EnemyAttackAction");
 	}
 
 	//적의 공격을 성공적으로 막음

@@ -196,21 +196,21 @@ public class GameController : MonoBehaviour {
 
 		for(int i = 0; i < iMaxIndex; i++)
 		{
-			B_Icons[i].GO_AttackSprite = (GameObject)Instantiate(GO_OriginAttack, GO_OriginAttack.transform.position, GO_OriginAttack.transform.rotation);
+			B_Icons[i].GO_AttackSprite = Instantiate(GO_OriginAttack, GO_OriginAttack.transform.position, GO_OriginAttack.transform.rotation);
 			B_Icons[i].GO_AttackSprite.gameObject.SetActive(false);
 		}
 		
 		Spr_Images = Resources.LoadAll<Sprite>("Images/UI/UI");
 		
-		PS_Hit = (ParticleSystem)Instantiate(PS_Hit, PS_Hit.transform.position, PS_Hit.transform.rotation);
-		PS_Punch = (ParticleSystem)Instantiate(PS_Punch, PS_Punch.transform.position, PS_Punch.transform.rotation);
-		PS_Kick = (ParticleSystem)Instantiate(PS_Kick, PS_Kick.transform.position, PS_Kick.transform.rotation);
-		PS_Critical = (ParticleSystem)Instantiate(PS_Critical, PS_Critical.transform.position, PS_Critical.transform.rotation);
-		PS_Change = (ParticleSystem)Instantiate(PS_Change, PS_Change.transform.position, PS_Change.transform.rotation);
-		PS_KO = (ParticleSystem)Instantiate(PS_KO, PS_KO.transform.position, PS_KO.transform.rotation);
-		PS_Lightning = (ParticleSystem)Instantiate(PS_Lightning, PS_Lightning.transform.position, PS_Lightning.transform.rotation);
-		PS_Bomb = (ParticleSystem)Instantiate(PS_Bomb, PS_Bomb.transform.position, PS_Bomb.transform.rotation);
-		PS_Fire = (ParticleSystem)Instantiate(PS_Fire, PS_Fire.transform.position, PS_Fire.transform.rotation);
+		PS_Hit = Instantiate(PS_Hit, PS_Hit.transform.position, PS_Hit.transform.rotation);
+		PS_Punch = Instantiate(PS_Punch, PS_Punch.transform.position, PS_Punch.transform.rotation);
+		PS_Kick = Instantiate(PS_Kick, PS_Kick.transform.position, PS_Kick.transform.rotation);
+		PS_Critical = Instantiate(PS_Critical, PS_Critical.transform.position, PS_Critical.transform.rotation);
+		PS_Change = Instantiate(PS_Change, PS_Change.transform.position, PS_Change.transform.rotation);
+		PS_KO = Instantiate(PS_KO, PS_KO.transform.position, PS_KO.transform.rotation);
+		PS_Lightning = Instantiate(PS_Lightning, PS_Lightning.transform.position, PS_Lightning.transform.rotation);
+		PS_Bomb = Instantiate(PS_Bomb, PS_Bomb.transform.position, PS_Bomb.transform.rotation);
+		PS_Fire = Instantiate(PS_Fire, PS_Fire.transform.position, PS_Fire.transform.rotation);
 		
 		AS_Punch = GetComponents<AudioSource>()[0];
 		AS_Kick = GetComponents<AudioSource>()[1];
@@ -312,20 +312,20 @@ public class GameController : MonoBehaviour {
 			Application.LoadLevel("Loading");
 		});
 
-		GO_Pmo = (GameObject)Instantiate(GO_Pmo, GO_Pmo.transform.position, GO_Pmo.transform.rotation);
-		GO_Pm = (GameObject)Instantiate(GO_Pm, GO_Pm.transform.position, GO_Pm.transform.rotation);
+		GO_Pmo = Instantiate(GO_Pmo, GO_Pmo.transform.position, GO_Pmo.transform.rotation);
+		GO_Pm = Instantiate(GO_Pm, GO_Pm.transform.position, GO_Pm.transform.rotation);
 		
-		GO_Snow = (GameObject)Instantiate(GO_Snow, GO_Snow.transform.position, GO_Snow.transform.rotation);
-		GO_Rain = (GameObject)Instantiate(GO_Rain, GO_Rain.transform.position, GO_Rain.transform.rotation);
+		GO_Snow = Instantiate(GO_Snow, GO_Snow.transform.position, GO_Snow.transform.rotation);
+		GO_Rain = Instantiate(GO_Rain, GO_Rain.transform.position, GO_Rain.transform.rotation);
 		GO_Snow.gameObject.SetActive(false);
 		GO_Rain.gameObject.SetActive(false);
 
 		TF_Shadow = GO_Pmo.transform.Find("Bip001");
 		TF_ShadowPM = GO_Pm.transform.Find("Bip001");
 
-		GO_Shadow = (GameObject)Instantiate(GO_Shadow, GO_Shadow.transform.position, GO_Shadow.transform.rotation);
-		GO_ShadowE = (GameObject)Instantiate(GO_ShadowE, GO_ShadowE.transform.position, GO_ShadowE.transform.rotation);
-		GO_EnemyAttack = (GameObject)Instantiate(GO_EnemyAttack, GO_EnemyAttack.transform.position, GO_EnemyAttack.transform.rotation);
+		GO_Shadow = Instantiate(GO_Shadow, GO_Shadow.transform.position, GO_Shadow.transform.rotation);
+		GO_ShadowE = Instantiate(GO_ShadowE, GO_ShadowE.transform.position, GO_ShadowE.transform.rotation);
+		GO_EnemyAttack = Instantiate(GO_EnemyAttack, GO_EnemyAttack.transform.position, GO_EnemyAttack.transform.rotation);
 		GO_EnemyAttack.gameObject.SetActive(false);
 
 		Pmo_Script = GO_Pmo.GetComponent<Pmo>();
@@ -410,25 +410,25 @@ public class GameController : MonoBehaviour {
 			GO_Enemy.gameObject.SetActive(false);
 		}
 				
-		GO_Enemy1 = (GameObject)Instantiate(GO_Enemy1, GO_Enemy1.transform.position, GO_Enemy1.transform.rotation);
+		GO_Enemy1 = Instantiate(GO_Enemy1, GO_Enemy1.transform.position, GO_Enemy1.transform.rotation);
 		GO_Enemy1.gameObject.SetActive(false);
-		GO_Enemy2 = (GameObject)Instantiate(GO_Enemy2, GO_Enemy2.transform.position, GO_Enemy2.transform.rotation);
+		GO_Enemy2 = Instantiate(GO_Enemy2, GO_Enemy2.transform.position, GO_Enemy2.transform.rotation);
 		GO_Enemy2.gameObject.SetActive(false);
-		GO_Enemy3 = (GameObject)Instantiate(GO_Enemy3, GO_Enemy3.transform.position, GO_Enemy3.transform.rotation);
+		GO_Enemy3 = Instantiate(GO_Enemy3, GO_Enemy3.transform.position, GO_Enemy3.transform.rotation);
 		GO_Enemy3.gameObject.SetActive(false);
-		GO_Enemy4 = (GameObject)Instantiate(GO_Enemy4, GO_Enemy4.transform.position, GO_Enemy4.transform.rotation);
+		GO_Enemy4 = Instantiate(GO_Enemy4, GO_Enemy4.transform.position, GO_Enemy4.transform.rotation);
 		GO_Enemy4.gameObject.SetActive(false);
-		GO_Enemy5 = (GameObject)Instantiate(GO_Enemy5, GO_Enemy5.transform.position, GO_Enemy5.transform.rotation);
+		GO_Enemy5 = Instantiate(GO_Enemy5, GO_Enemy5.transform.position, GO_Enemy5.transform.rotation);
 		GO_Enemy5.gameObject.SetActive(false);
-		GO_Enemy6 = (GameObject)Instantiate(GO_Enemy6, GO_Enemy6.transform.position, GO_Enemy6.transform.rotation);
+		GO_Enemy6 = Instantiate(GO_Enemy6, GO_Enemy6.transform.position, GO_Enemy6.transform.rotation);
 		GO_Enemy6.gameObject.SetActive(false);
-		GO_Enemy7 = (GameObject)Instantiate(GO_Enemy7, GO_Enemy7.transform.position, GO_Enemy7.transform.rotation);
+		GO_Enemy7 = Instantiate(GO_Enemy7, GO_Enemy7.transform.position, GO_Enemy7.transform.rotation);
 		GO_Enemy7.gameObject.SetActive(false);
-		GO_Enemy8 = (GameObject)Instantiate(GO_Enemy8, GO_Enemy8.transform.position, GO_Enemy8.transform.rotation);
+		GO_Enemy8 = Instantiate(GO_Enemy8, GO_Enemy8.transform.position, GO_Enemy8.transform.rotation);
 		GO_Enemy8.gameObject.SetActive(false);
-		GO_Enemy9 = (GameObject)Instantiate(GO_Enemy9, GO_Enemy9.transform.position, GO_Enemy9.transform.rotation);
+		GO_Enemy9 = Instantiate(GO_Enemy9, GO_Enemy9.transform.position, GO_Enemy9.transform.rotation);
 		GO_Enemy9.gameObject.SetActive(false);
-		GO_Enemy10 = (GameObject)Instantiate(GO_Enemy10, GO_Enemy10.transform.position, GO_Enemy10.transform.rotation);
+		GO_Enemy10 = Instantiate(GO_Enemy10, GO_Enemy10.transform.position, GO_Enemy10.transform.rotation);
 		GO_Enemy10.gameObject.SetActive(false);
 		
 		StartCoroutine("BackgroundSkyAnimation");
@@ -848,7 +848,7 @@ public class GameController : MonoBehaviour {
 			AS_MusicPM.volume = 0;
 			AS_MusicPM.Play();
 			
-			while(AS_MusicPM.volume < (float)Singleton.instance.GetVolume())
+			while(AS_MusicPM.volume < Singleton.instance.GetVolume())
 			{
 				AS_MusicPM.volume = AS_MusicPM.volume + 0.01f;
 				yield return new WaitForEndOfFrame();
@@ -862,7 +862,7 @@ public class GameController : MonoBehaviour {
 			
 			AS_Music.volume = 0;
 			
-			while(AS_Music.volume < (float)Singleton.instance.GetVolume())
+			while(AS_Music.volume < Singleton.instance.GetVolume())
 			{
 				AS_Music.volume = AS_Music.volume + 0.01f;
 				yield return new WaitForEndOfFrame();

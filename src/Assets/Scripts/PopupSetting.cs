@@ -33,9 +33,9 @@ public class PopupSetting : MonoBehaviour
 		
 		AS_Music		= GetComponent<AudioSource>();
 		
-		iSound			= (int)Singleton.instance.GetSound();
-		iMusic			= (int)Singleton.instance.GetMusic();
-		fVolume			= (float)Singleton.instance.GetVolume();
+		iSound			= Singleton.instance.GetSound();
+		iMusic			= Singleton.instance.GetMusic();
+		fVolume			= Singleton.instance.GetVolume();
 		AS_Music.volume = fVolume;
 		
 		if(iMusic==1)

@@ -157,7 +157,7 @@ public class TutorialController : MonoBehaviour {
 
 		for(int i = 0; i < iMaxIndex; i++){
 
-			B_Icons[i].GO_AttackSprite = (GameObject) Instantiate (GO_OriginAttack, GO_OriginAttack.transform.position, GO_OriginAttack.transform.rotation);
+			B_Icons[i].GO_AttackSprite = Instantiate (GO_OriginAttack, GO_OriginAttack.transform.position, GO_OriginAttack.transform.rotation);
 			B_Icons[i].GO_AttackSprite.gameObject.SetActive (false);
 		}
 
@@ -165,12 +165,12 @@ public class TutorialController : MonoBehaviour {
 		Spr_Images = Resources.LoadAll<Sprite>("Images/UI/UI");
 
 		// Effects
-		PS_Hit = (ParticleSystem) Instantiate (PS_Hit, PS_Hit.transform.position, PS_Hit.transform.rotation);
-		PS_Punch = (ParticleSystem) Instantiate (PS_Punch, PS_Punch.transform.position, PS_Punch.transform.rotation);
-		PS_Kick = (ParticleSystem) Instantiate (PS_Kick, PS_Kick.transform.position, PS_Kick.transform.rotation);
-		PS_Critical = (ParticleSystem) Instantiate (PS_Critical, PS_Critical.transform.position, PS_Critical.transform.rotation);
-		PS_KO = (ParticleSystem) Instantiate (PS_KO, PS_KO.transform.position, PS_KO.transform.rotation);
-		PS_Bomb = (ParticleSystem) Instantiate (PS_Bomb, PS_Bomb.transform.position, PS_Bomb.transform.rotation);
+		PS_Hit = Instantiate (PS_Hit, PS_Hit.transform.position, PS_Hit.transform.rotation);
+		PS_Punch = Instantiate (PS_Punch, PS_Punch.transform.position, PS_Punch.transform.rotation);
+		PS_Kick = Instantiate (PS_Kick, PS_Kick.transform.position, PS_Kick.transform.rotation);
+		PS_Critical = Instantiate (PS_Critical, PS_Critical.transform.position, PS_Critical.transform.rotation);
+		PS_KO = Instantiate (PS_KO, PS_KO.transform.position, PS_KO.transform.rotation);
+		PS_Bomb = Instantiate (PS_Bomb, PS_Bomb.transform.position, PS_Bomb.transform.rotation);
 
 		C_Background = GameObject.Find ("Camera_Background").GetComponent<Camera> ();
 
@@ -289,12 +289,12 @@ public class TutorialController : MonoBehaviour {
 			}
 		});
 
-		GO_Pmo = (GameObject)Instantiate (GO_Pmo, GO_Pmo.transform.position, GO_Pmo.transform.rotation);
+		GO_Pmo = Instantiate (GO_Pmo, GO_Pmo.transform.position, GO_Pmo.transform.rotation);
 		TF_Shadow = GO_Pmo.transform.Find ("Bip001");
 
-		GO_Shadow = (GameObject)Instantiate (GO_Shadow, GO_Shadow.transform.position, GO_Shadow.transform.rotation);
-		GO_ShadowE = (GameObject)Instantiate (GO_ShadowE, GO_ShadowE.transform.position, GO_ShadowE.transform.rotation);
-		GO_EnemyAttack = (GameObject)Instantiate (GO_EnemyAttack, GO_EnemyAttack.transform.position, GO_EnemyAttack.transform.rotation);
+		GO_Shadow = Instantiate (GO_Shadow, GO_Shadow.transform.position, GO_Shadow.transform.rotation);
+		GO_ShadowE = Instantiate (GO_ShadowE, GO_ShadowE.transform.position, GO_ShadowE.transform.rotation);
+		GO_EnemyAttack = Instantiate (GO_EnemyAttack, GO_EnemyAttack.transform.position, GO_EnemyAttack.transform.rotation);
 		GO_EnemyAttack.gameObject.SetActive(false);
 
 		Pmo_Script = GO_Pmo.GetComponent<TutorialPmo>();
@@ -383,7 +383,7 @@ public class TutorialController : MonoBehaviour {
 
 		GO_Pmo.gameObject.SetActive (false);
 
-		GO_Enemy = (GameObject)Instantiate (GO_Enemy, GO_Enemy.transform.position, GO_Enemy.transform.rotation);
+		GO_Enemy = Instantiate (GO_Enemy, GO_Enemy.transform.position, GO_Enemy.transform.rotation);
 		Enemy_Script = GO_Enemy.GetComponent<TutorialEnemy>();
 		GO_Enemy.gameObject.SetActive (false);
 
@@ -857,7 +857,7 @@ public class TutorialController : MonoBehaviour {
 		Img_AttackReady.transform.localScale = new Vector3 (3, 3, 0);
 		Img_AttackReady.gameObject.SetActive (true);
 		
-		if((int) Singleton.instance.GetSound() == 1){
+		if(Singleton.instance.GetSound() == 1){
 			AS_EnemyAttack.Play ();
 		}
 		
@@ -1196,7 +1196,7 @@ public class TutorialController : MonoBehaviour {
 				EnemyDamaged(iAttackTemp, iFlag);
 				Tutorial2_4Success();
 				
-			}else if((int)Singleton.instance.GetSound() == 1){
+			}else if(Singleton.instance.GetSound() == 1){
 				AS_Attack.Play();
 			}
 			
@@ -1210,7 +1210,7 @@ public class TutorialController : MonoBehaviour {
 						
 						if(iAttackTemp == 3){
 							
-							if((int)Singleton.instance.GetSound() == 1){
+							if(Singleton.instance.GetSound() == 1){
 								AS_Swing.Play();
 							}
 							
@@ -1231,7 +1231,7 @@ public class TutorialController : MonoBehaviour {
 						
 						if(iAttackTemp == 3){
 							
-							if((int)Singleton.instance.GetSound() == 1){
+							if(Singleton.instance.GetSound() == 1){
 								AS_Swing.Play();
 							}
 							
@@ -1317,7 +1317,7 @@ public class TutorialController : MonoBehaviour {
 		StopCoroutine ("ShowInfo");
 		StartCoroutine ("ShowInfo", 0);
 		
-		if((int) Singleton.instance.GetSound() == 1){
+		if(Singleton.instance.GetSound() == 1){
 			AS_Miss.Play();
 		}
 		
@@ -1365,13 +1365,13 @@ public class TutorialController : MonoBehaviour {
 		if(iFlag == 0){
 			PS_Hit.transform.position = new Vector3(0.25f, 0.45f, 0);
 			
-			if((int) Singleton.instance.GetSound() == 1){
+			if(Singleton.instance.GetSound() == 1){
 				AS_Punch.Play ();
 			}			
 		}else{
 			PS_Hit.transform.position = new Vector3(0.25f, -0.3f, 0);
 		
-			if((int) Singleton.instance.GetSound() == 1){
+			if(Singleton.instance.GetSound() == 1){
 				AS_Kick.Play ();
 			}
 		}
@@ -1573,10 +1573,10 @@ public class TutorialController : MonoBehaviour {
 		
 		PS_Hit.transform.position = new Vector3(-0.35f, 0.45f, 0);
 		
-		if(iFlag > 0 && (int) Singleton.instance.GetSound() == 1){
+		if(iFlag > 0 && Singleton.instance.GetSound() == 1){
 			AS_Punch.Play ();			
 			
-		} else if(iFlag == 0 && (int) Singleton.instance.GetSound() == 1){
+		} else if(iFlag == 0 && Singleton.instance.GetSound() == 1){
 			AS_Kick.Play();
 		}
 

@@ -390,7 +390,7 @@ public class GameController : MonoBehaviour {
 		bShadowPMO = true;
 		bShadowE = false;
 		
-		if(Singleton.instance.GetMusic() == 1)
+		if(Singleton.instance.GetMusic() == SOUND.ON)
 			SelectMusic();
 		
 		lScore = Singleton.instance.GetScore();
@@ -645,7 +645,7 @@ public class GameController : MonoBehaviour {
 		{
 			yield return new WaitForSeconds(0.5f);
 			Img_Info.gameObject.SetActive(true);
-			if(Singleton.instance.GetSound() == 1)
+			if(Singleton.instance.GetSound() == SOUND.ON)
 				AS_Action.Play();
 			
 			yield return new WaitForSeconds(1);
@@ -737,7 +737,7 @@ public class GameController : MonoBehaviour {
 				Img_AttackReady.transform.localScale = new Vector3(3, 3, 0);
 				Img_AttackReady.gameObject.SetActive(true);
 				
-				if(Singleton.instance.GetSound() == 1)
+				if(Singleton.instance.GetSound() == SOUND.ON)
 					AS_EnemyAttack.Play();
 				
 				while(Img_AttackReady.transform.localScale.x > 1.1)
@@ -1077,7 +1077,7 @@ public class GameController : MonoBehaviour {
 				}
 				else
 				{
-					if(Singleton.instance.GetSound() == 1)
+					if(Singleton.instance.GetSound() == SOUND.ON)
 						AS_Attack.Play();
 				}
 				
@@ -1094,7 +1094,7 @@ public class GameController : MonoBehaviour {
 					{
 						if(iAttackStatus == 3)
 						{
-							if(Singleton.instance.GetSound() == 1)
+							if(Singleton.instance.GetSound() == SOUND.ON)
 								AS_Swing.Play();
 							
 							PS_Critical.Play();
@@ -1114,7 +1114,7 @@ public class GameController : MonoBehaviour {
 					{
 						if(iAttackStatus == 3)
 						{
-							if(Singleton.instance.GetSound() == 1)
+							if(Singleton.instance.GetSound() == SOUND.ON)
 								AS_Swing.Play();
 							
 							PS_Critical.Play();
@@ -1198,7 +1198,7 @@ public class GameController : MonoBehaviour {
 		CalcScore(4);
 		bAttackMiss = true;
 		
-		if(Singleton.instance.GetSound() == 1)
+		if(Singleton.instance.GetSound() == SOUND.ON)
 			AS_Bomb.Play();
 		
 		PS_Bomb.Play();
@@ -1265,7 +1265,7 @@ public class GameController : MonoBehaviour {
 		StopCoroutine("ShowInfo");
 		StartCoroutine("ShowInfo", 0);
 		
-		if(Singleton.instance.GetSound() == 1)
+		if(Singleton.instance.GetSound() == SOUND.ON)
 			AS_Miss.Play();
 		
 		Pmo_Script.Animation(6);
@@ -1332,14 +1332,14 @@ public class GameController : MonoBehaviour {
 		{
 			PS_Hit.gameObject.transform.position = new Vector3(0.25f, 0.45f, 0f);
 			
-			if(Singleton.instance.GetSound() == 1)
+			if(Singleton.instance.GetSound() == SOUND.ON)
 				AS_Punch.Play();
 		}
 		else
 		{
 			PS_Hit.gameObject.transform.position = new Vector3(0.25f, -0.3f, 0f);
 			
-			if(Singleton.instance.GetSound() == 1)
+			if(Singleton.instance.GetSound() == SOUND.ON)
 				AS_Kick.Play();
 		}
 		
@@ -1567,7 +1567,7 @@ public class GameController : MonoBehaviour {
 		
 		if(iEnemy == 5)
 		{
-			if(Singleton.instance.GetSound() == 1)
+			if(Singleton.instance.GetSound() == SOUND.ON)
 				AS_Lightning.Play();
 			
 			PS_Lightning.Play();
@@ -1575,7 +1575,7 @@ public class GameController : MonoBehaviour {
 		
 		if(iEnemy == 9)
 		{
-			if(Singleton.instance.GetSound() == 1)
+			if(Singleton.instance.GetSound() == SOUND.ON)
 				AS_Fire.Play();
 			
 			PS_Fire.Play();
@@ -1604,7 +1604,7 @@ public class GameController : MonoBehaviour {
 		
 		Pmo_Script.Died();
 		
-		if(Singleton.instance.GetMusic() == 1)
+		if(Singleton.instance.GetMusic() == SOUND.ON)
 		{
 			AS_Music.Stop();
 			AS_GameOver.volume = Singleton.instance.GetVolume();
@@ -1665,7 +1665,7 @@ public class GameController : MonoBehaviour {
 		for(int i = 0; i < iMaxIndex; i++)
 			B_Icons[i].GO_AttackSprite.gameObject.SetActive(false);
 		
-		if(Singleton.instance.GetMusic() == 1)
+		if(Singleton.instance.GetMusic() == SOUND.ON)
 		{
 			AS_Music.Stop();
 			AS_MusicPM.Stop();
@@ -1710,7 +1710,7 @@ public class GameController : MonoBehaviour {
 			yield return new WaitForSeconds(0.1f);
 			Pmo_Script.Animation(7);
 			
-			if(Singleton.instance.GetSound() == 1)
+			if(Singleton.instance.GetSound() == SOUND.ON)
 				AS_Lightning.Play();
 			
 			PS_Lightning.Play();
@@ -1720,7 +1720,7 @@ public class GameController : MonoBehaviour {
 			yield return new WaitForSeconds(0.1f);
 			Pmo_Script.Animation(7);
 			
-			if(Singleton.instance.GetSound() == 1)
+			if(Singleton.instance.GetSound() == SOUND.ON)
 				AS_Fire.Play();
 			
 			PS_Fire.Play();
@@ -1731,9 +1731,9 @@ public class GameController : MonoBehaviour {
 			
 			PS_Hit.gameObject.transform.position = new Vector3(-0.35f, 0.45f, 0f);
 			
-			if(iFlag > 0 && Singleton.instance.GetSound() == 1)
+			if(iFlag > 0 && Singleton.instance.GetSound() == SOUND.ON)
 				AS_Punch.Play();
-			else if(iFlag == 0 && Singleton.instance.GetSound() == 1)
+			else if(iFlag == 0 && Singleton.instance.GetSound() == SOUND.ON)
 				AS_Kick.Play();
 			
 			PS_Hit.Play();
@@ -1793,10 +1793,10 @@ public class GameController : MonoBehaviour {
 		
 		yield return new WaitForSeconds(0.2f);
 		
-		if(Singleton.instance.GetSound() == 1)
+		if(Singleton.instance.GetSound() == SOUND.ON)
 			AS_Change.Play();
 		
-		if(Singleton.instance.GetMusic() == 1)
+		if(Singleton.instance.GetMusic() == SOUND.ON)
 			StartCoroutine("ChangeMusic", 0);
 		
 		PS_Change.Play();
@@ -1851,10 +1851,10 @@ public class GameController : MonoBehaviour {
 
 		yield return new WaitForSeconds(0.2f);
 		
-		if(Singleton.instance.GetSound() == 1)
+		if(Singleton.instance.GetSound() == SOUND.ON)
 			AS_Change.Play();
 		
-		if(Singleton.instance.GetMusic() == 1)
+		if(Singleton.instance.GetMusic() == SOUND.ON)
 			StartCoroutine("ChangeMusic", 1);
 		
 		PS_Change.Play();
@@ -1954,7 +1954,7 @@ public class GameController : MonoBehaviour {
 	
 	public void ShowPMEffect()
 	{
-		if(Singleton.instance.GetSound() == 1)
+		if(Singleton.instance.GetSound() == SOUND.ON)
 			AS_Swing.Play();
 		PS_KO.Play();
 	}

@@ -38,7 +38,7 @@ public class PopupSetting : MonoBehaviour
 		fVolume			= Singleton.instance.GetVolume();
 		AS_Music.volume = fVolume;
 		
-		if(iMusic==1)
+		if(iMusic==SOUND.ON)
 			AS_Music.Play();
 		
 		
@@ -68,7 +68,7 @@ public class PopupSetting : MonoBehaviour
 		
 		Txt_Accept.text = sText;
 		
-		if(iSound==1)
+		if(iSound==SOUND.ON)
 		{
 			Btn_Tog_Sound.GetComponent<Image>().color = new Color(1f, 1f, 1f, 1f);
 		}
@@ -77,7 +77,7 @@ public class PopupSetting : MonoBehaviour
 			Btn_Tog_Sound.GetComponent<Image>().color = new Color(1f, 1f, 1f, 0f);
 		}
 		
-		if(iMusic==1)
+		if(iMusic==SOUND.ON)
 		{
 			Btn_Tog_Music.GetComponent<Image>().color = new Color(1f, 1f, 1f, 1f);
 		}
@@ -89,7 +89,7 @@ public class PopupSetting : MonoBehaviour
 		Sli_Volume.value = fVolume;
 		
 		Btn_Tog_Sound.onClick.AddListener(() => {
-			if(iSound==1)
+			if(iSound==SOUND.ON)
 			{
 				iSound = 0;
 				Singleton.instance.SetSound(iSound);
@@ -97,7 +97,7 @@ public class PopupSetting : MonoBehaviour
 			}
 			else
 			{
-				iSound = 1;
+				iSound = SOUND.ON;
 				Singleton.instance.SetSound(iSound);
 				Singleton.instance.PlayClick();
 				Btn_Tog_Sound.GetComponent<Image>().color = new Color(1f, 1f, 1f, 1f);
@@ -105,7 +105,7 @@ public class PopupSetting : MonoBehaviour
 		});
 		
 		Btn_Tog_Music.onClick.AddListener(() => {
-			if(iMusic==1)
+			if(iMusic==SOUND.ON)
 			{
 				iMusic = 0;
 				Singleton.instance.SetMusic(iMusic);
@@ -114,7 +114,7 @@ public class PopupSetting : MonoBehaviour
 			}
 			else
 			{
-				iMusic = 1;
+				iMusic = SOUND.ON;
 				Singleton.instance.SetMusic(iMusic);
 				Btn_Tog_Music.GetComponent<Image>().color = new Color(1f, 1f, 1f, 1f);
 				AS_Music.Play();

@@ -13,8 +13,8 @@ public class Singleton : MonoBehaviour
 	private AdService			AD_Service		= new AdService();
 	private Leaderboard			LB_Board		= new Leaderboard();
 	
-	private int					iSound			= 1;
-	private int					iMusic			= 1;
+	private int					iSound			= SOUND.ON;
+	private int					iMusic			= SOUND.ON;
 	private float				fVolume			= 1.0f;
 	private bool				bFirst			= true;
 	private long				lScore;

@@ -857,7 +857,7 @@ public class TutorialController : MonoBehaviour {
 		Img_AttackReady.transform.localScale = new Vector3 (3, 3, 0);
 		Img_AttackReady.gameObject.SetActive (true);
 		
-		if(Singleton.instance.GetSound() == 1){
+		if(Singleton.instance.GetSound() == SOUND.ON){
 			AS_EnemyAttack.Play ();
 		}
 		
@@ -1196,7 +1196,7 @@ public class TutorialController : MonoBehaviour {
 				EnemyDamaged(iAttackTemp, iFlag);
 				Tutorial2_4Success();
 				
-			}else if(Singleton.instance.GetSound() == 1){
+			}else if(Singleton.instance.GetSound() == SOUND.ON){
 				AS_Attack.Play();
 			}
 			
@@ -1210,7 +1210,7 @@ public class TutorialController : MonoBehaviour {
 						
 						if(iAttackTemp == 3){
 							
-							if(Singleton.instance.GetSound() == 1){
+							if(Singleton.instance.GetSound() == SOUND.ON){
 								AS_Swing.Play();
 							}
 							
@@ -1231,7 +1231,7 @@ public class TutorialController : MonoBehaviour {
 						
 						if(iAttackTemp == 3){
 							
-							if(Singleton.instance.GetSound() == 1){
+							if(Singleton.instance.GetSound() == SOUND.ON){
 								AS_Swing.Play();
 							}
 							
@@ -1317,7 +1317,7 @@ public class TutorialController : MonoBehaviour {
 		StopCoroutine ("ShowInfo");
 		StartCoroutine ("ShowInfo", 0);
 		
-		if(Singleton.instance.GetSound() == 1){
+		if(Singleton.instance.GetSound() == SOUND.ON){
 			AS_Miss.Play();
 		}
 		
@@ -1365,13 +1365,13 @@ public class TutorialController : MonoBehaviour {
 		if(iFlag == 0){
 			PS_Hit.transform.position = new Vector3(0.25f, 0.45f, 0);
 			
-			if(Singleton.instance.GetSound() == 1){
+			if(Singleton.instance.GetSound() == SOUND.ON){
 				AS_Punch.Play ();
 			}			
 		}else{
 			PS_Hit.transform.position = new Vector3(0.25f, -0.3f, 0);
 		
-			if(Singleton.instance.GetSound() == 1){
+			if(Singleton.instance.GetSound() == SOUND.ON){
 				AS_Kick.Play ();
 			}
 		}
@@ -1573,10 +1573,10 @@ public class TutorialController : MonoBehaviour {
 		
 		PS_Hit.transform.position = new Vector3(-0.35f, 0.45f, 0);
 		
-		if(iFlag > 0 && Singleton.instance.GetSound() == 1){
+		if(iFlag > 0 && Singleton.instance.GetSound() == SOUND.ON){
 			AS_Punch.Play ();			
 			
-		} else if(iFlag == 0 && Singleton.instance.GetSound() == 1){
+		} else if(iFlag == 0 && Singleton.instance.GetSound() == SOUND.ON){
 			AS_Kick.Play();
 		}
 

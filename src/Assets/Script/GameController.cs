@@ -977,9 +977,9 @@ public class GameController : MonoBehaviour {
 		iPlayerState = iFlag;
 	}
 	
-	public void SetEnemyAttack(int iFlag, int iFlag2)
+	public void SetEnemyAttack(int iIndex, int iCheck)
 	{
-		B_Icons[iFlag].iAttackCheck = iFlag2;
+		B_Icons[iIndex].iAttackCheck = iCheck;
 	}
 	
 	public void StartGame()
@@ -1532,12 +1532,12 @@ public class GameController : MonoBehaviour {
 	void PmoDamaged()
 	{
 		int iDamage = 0;
-		int iForeign = Random.Range(0, 5);
+		int iAttack = Random.Range(0, 5);
 		
 		iAttackCount = 0;
 		StartCoroutine("AttackCount");
 
-		if(iForeign > 0)
+		if(iAttack > 0)
 		{
 			iDamage = iEnemy + 20;
 			Enemy_Script.Animation(3);
@@ -1558,7 +1558,7 @@ public class GameController : MonoBehaviour {
 		if(iHP == 0)
 			DiedPMO();
 		else
-			StartCoroutine("DamagedEffect", iForeign);
+			StartCoroutine("DamagedEffect", iAttack);
 	}
 	
 	private void DiedPMO()

@@ -248,7 +248,7 @@ public class Finish : MonoBehaviour
         C_Character.fieldOfView = 36.0f;
         C_Background.fieldOfView = 36.0f;
     }
-    private IEnumerator Shake(int fStrength)
+    private IEnumerator Shake(int iStrength)
     {
         float fElapsed = 0.0f;
         float fDuration = 0.3f;
@@ -257,7 +257,7 @@ public class Finish : MonoBehaviour
         while (fElapsed < fDuration)
         {
             fElapsed += Time.deltaTime;
-            float x = Random.value * fStrength;
+            float x = Random.value * iStrength;
             C_Background.transform.position = new Vector3(1000.0f + x, V_Background.y, V_Background.z);
             yield return null;
         }

@@ -34,7 +34,7 @@ public class FinishPM : MonoBehaviour
         PS_Explosion.Play();
         StartCoroutine("Shake", 2);
     }
-    private IEnumerator Shake(int fStrength)
+    private IEnumerator Shake(int iStrength)
     {
         float fElapsed = 0.0f;
         float fDuration = 0.3f;
@@ -43,7 +43,7 @@ public class FinishPM : MonoBehaviour
         while (fElapsed < fDuration)
         {
             fElapsed += Time.deltaTime;
-            float x = Random.value * fStrength;
+            float x = Random.value * iStrength;
             C_Background.transform.position = new Vector3(1000.0f + x, V_Background.y, V_Background.z);
             yield return null;
         }

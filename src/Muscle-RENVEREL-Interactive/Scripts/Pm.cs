@@ -11,7 +11,7 @@ public class Pm : MonoBehaviour
 	AudioSource AS_Change;
 
 	// Animation Clip의 이름 선언
-	string sRrun = "run";
+	string sRun = "run";
 	string sIdle = "idle";
 	string sChange = "change";
 
@@ -36,7 +36,7 @@ public class Pm : MonoBehaviour
 		switch(iFlag)
 		{
 			case 0 :
-				A_PM.CrossFade(sRrun);
+				A_PM.CrossFade(sRun);
 				break;
 			
 			case 1 :

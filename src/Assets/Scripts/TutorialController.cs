@@ -251,7 +251,7 @@ public class TutorialController : MonoBehaviour {
 				break;
 			case 11:					// Tutorial2_3 실패시 다시 시도
 				
-				Tutorial2_3_Reply();
+				Tutorial2_3_Replay();
 				break;
 			case 13:					// 튜토리얼 2.5, 반격 시도
 				
@@ -698,7 +698,7 @@ public class TutorialController : MonoBehaviour {
 		iPhase = 11;
 	}
 
-	void Tutorial2_3_Reply(){
+	void Tutorial2_3_Replay(){
 
 		Img_Tutorial.gameObject.SetActive (false);
 		Txt_Tutorial.gameObject.SetActive (false);
@@ -874,7 +874,7 @@ public class TutorialController : MonoBehaviour {
 	}
 
 	//적의 공격을 성공적으로 막음
-	IEnumerator Tutorial2_5Sucess(){
+	IEnumerator Tutorial2_5Success(){
 		
 		yield return new WaitForSeconds (2);
 
@@ -1108,9 +1108,9 @@ public class TutorialController : MonoBehaviour {
 		iPlayerState = iFlag;
 	}
 	
-	public void SetEnemyAttack(int iFlag, int iFlag2){
+	public void SetEnemyAttack(int iIndex, int iCheck){
 		
-		B_Icons [iFlag].iAttackCheck = iFlag2;
+		B_Icons [iIndex].iAttackCheck = iCheck;
 	}
 	
 	public void StartGame(){
@@ -1125,7 +1125,7 @@ public class TutorialController : MonoBehaviour {
 	private void Attack(int iFlag){
 		
 		bool bAttack = false;
-		int iAttackTemp = 0;
+		int iAttackStatus = 0;
 		
 		//펀치 공격
 		if(iFlag == 0){
@@ -1135,7 +1135,7 @@ public class TutorialController : MonoBehaviour {
 						if(B_Icons[i].iAttackCheck > 0){
 							
 							B_Icons[i].GO_AttackSprite.SetActive(false);
-							iAttackTemp = B_Icons[i].iAttackCheck;
+							iAttackStatus = B_Icons[i].iAttackCheck;
 							B_Icons[i].iAttackCheck = 0;
 							
 							// 펀치 공격 성공
@@ -1153,7 +1153,7 @@ public class TutorialController : MonoBehaviour {
 						if(B_Icons[i].iAttackCheck > 0){
 							
 							B_Icons[i].GO_AttackSprite.SetActive(false);
-							iAttackTemp = B_Icons[i].iAttackCheck;
+							iAttackStatus = B_Icons[i].iAttackCheck;
 							B_Icons[i].iAttackCheck = 0;
 							
 							// 킥 공격 성공
@@ -1177,10 +1177,10 @@ public class TutorialController : MonoBehaviour {
 			}else{
 				PS_Kick.Play ();
 			}
-			int iSpritetemp = (iCombo + 1) % 9;
+			int iComboCheck = (iCombo + 1) % 9;
 			
-			if(iSpritetemp == 0 && iAttackCount == 3 && iAttackTemp == 2){
-				iAttackTemp = 3;
+			if(iComboCheck == 0 && iAttackCount == 3 && iAttackStatus == 2){
+				iAttackStatus = 3;
 			}
 			StartCoroutine("Combo");
 
@@ -1193,7 +1193,7 @@ public class TutorialController : MonoBehaviour {
 			if(iAttackCount == 3){
 
 				//튜토리얼의 경우 적은 깍이지 않음
-				EnemyDamaged(iAttackTemp, iFlag);
+				EnemyDamaged(iAttackStatus, iFlag);
 				Tutorial2_4Success();
 				
 			}else if(Singleton.instance.GetSound() == SOUND.ON){
@@ -1208,7 +1208,7 @@ public class TutorialController : MonoBehaviour {
 					//펀치공격
 					if(iFlag == 0){
 						
-						if(iAttackTemp == 3){
+						if(iAttackStatus == 3){
 							
 							if(Singleton.instance.GetSound() == SOUND.ON){
 								AS_Swing.Play();
@@ -1217,7 +1217,7 @@ public class TutorialController : MonoBehaviour {
 							PS_Critical.Play();
 							Pmo_Script.Animation(2);		//매우 강력한 펀치 공격
 							
-						}else if(iAttackTemp == 2){
+						}else if(iAttackStatus == 2){
 							
 							Pmo_Script.Animation(2);		//보통 펀치 공격
 							
@@ -1229,7 +1229,7 @@ public class TutorialController : MonoBehaviour {
 					//킥공격
 					}else{
 						
-						if(iAttackTemp == 3){
+						if(iAttackStatus == 3){
 							
 							if(Singleton.instance.GetSound() == SOUND.ON){
 								AS_Swing.Play();
@@ -1238,7 +1238,7 @@ public class TutorialController : MonoBehaviour {
 							PS_Critical.Play();
 							Pmo_Script.Animation(4);		//매우 강력한 킥 공격
 							
-						}else if(iAttackTemp == 2){
+						}else if(iAttackStatus == 2){
 							
 							Pmo_Script.Animation(4);		//보통 킥 공격
 							
@@ -1249,7 +1249,7 @@ public class TutorialController : MonoBehaviour {
 						}
 					}
 					
-					if(iAttackTemp > 1){
+					if(iAttackStatus > 1){
 						Pmo_Script.Animation(9);		//강한 공격
 					}else{
 						Pmo_Script.Animation(10);		//약한 공격
@@ -1711,7 +1711,7 @@ public class TutorialController : MonoBehaviour {
 
 			Pmo_Script.Animation(1);
 			
-			StartCoroutine("Tutorial2_5Sucess");
+			StartCoroutine("Tutorial2_5Success");
 			//공격 준비, 공격 상태가 아닐 경우
 		}else if(iPlayerState == 2 && !bAttackMiss){
 			
